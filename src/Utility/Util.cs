@@ -8,7 +8,7 @@ namespace Utility
         public static string GetExeFilePath()
         {
             string dt = System.Windows.Forms.Application.ExecutablePath;
-            int fi = dt.LastIndexOf('\\');
+            int fi = dt.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             if (fi != -1)
             {
                 dt = dt.Substring(0, fi) + "\\";
