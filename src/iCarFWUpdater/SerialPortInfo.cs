@@ -25,23 +25,23 @@ namespace iCarFWUpdater
             try
             {
                 // Walks Enum\bus\device\instance\Device Parameters to learn which bus each COM
-                // port sits on. Any registry error abandons this pass silently, and later ports
-                // are then listed without bus or IDs.
-                RegistryKey regKeys = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum");
+                // port sits on. Any registry error abandons this pass silently (the keys opened so
+                // far are still closed), and later ports are then listed without bus or IDs.
+                using RegistryKey regKeys = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum");
                 foreach (string busKey in regKeys.GetSubKeyNames())
                 {
-                    RegistryKey regKey2 = regKeys.OpenSubKey(busKey);
+                    using RegistryKey regKey2 = regKeys.OpenSubKey(busKey);
                     foreach (string busKey2 in regKey2.GetSubKeyNames())
                     {
-                        RegistryKey regKey3 = regKey2.OpenSubKey(busKey2);
+                        using RegistryKey regKey3 = regKey2.OpenSubKey(busKey2);
                         if (regKey3 != null)
                         {
                             foreach (string busKey3 in regKey3.GetSubKeyNames())
                             {
-                                RegistryKey regKey4 = regKey3.OpenSubKey(busKey3);
+                                using RegistryKey regKey4 = regKey3.OpenSubKey(busKey3);
                                 if (regKey4 != null)
                                 {
-                                    RegistryKey regKey5 = regKey4.OpenSubKey("Device Parameters");
+                                    using RegistryKey regKey5 = regKey4.OpenSubKey("Device Parameters");
                                     if (regKey5 != null)
                                     {
                                         string portName = (string)regKey5.GetValue("PortName");
