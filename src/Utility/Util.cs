@@ -36,7 +36,7 @@ namespace Utility
         /// Inverse of the string form: 1002030 becomes "1.2.30"; values outside 0..999999999 cannot
         /// come from three-digit groups and map to "0.0.0".
         /// </summary>
-        public static string VersionStr_ToInt32(int ver)
+        public static string VersionInt32_ToStr(int ver)
         {
             if (ver < 0 || ver > 999999999)
             {

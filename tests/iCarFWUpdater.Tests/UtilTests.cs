@@ -9,7 +9,7 @@ namespace iCarFWUpdater.Tests
         public void VersionStr_ToInt32_ConvertsBothWays()
         {
             Assert.Equal(1002030, Util.VersionStr_ToInt32("1.2.30"));
-            Assert.Equal("1.2.30", Util.VersionStr_ToInt32(1002030));
+            Assert.Equal("1.2.30", Util.VersionInt32_ToStr(1002030));
         }
 
         [Fact]
@@ -18,8 +18,8 @@ namespace iCarFWUpdater.Tests
             Assert.Equal(0, Util.VersionStr_ToInt32("1.2"));
             Assert.Equal(0, Util.VersionStr_ToInt32("1.2.3a"));
             Assert.Equal(0, Util.VersionStr_ToInt32("1.2.1000"));
-            Assert.Equal("0.0.0", Util.VersionStr_ToInt32(1000000000));
-            Assert.Equal("0.0.0", Util.VersionStr_ToInt32(-1));
+            Assert.Equal("0.0.0", Util.VersionInt32_ToStr(1000000000));
+            Assert.Equal("0.0.0", Util.VersionInt32_ToStr(-1));
         }
     }
 }
