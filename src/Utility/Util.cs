@@ -7,13 +7,13 @@ namespace Utility
     {
         public static string GetExeFilePath()
         {
-            string dt = System.Windows.Forms.Application.ExecutablePath;
-            int fi = dt.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
-            if (fi != -1)
+            string path = System.Windows.Forms.Application.ExecutablePath;
+            int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+            if (index != -1)
             {
-                dt = dt.Substring(0, fi) + "\\";
+                path = path.Substring(0, index) + "\\";
             }
-            return dt;
+            return path;
         }
 
         public static int VersionStr_ToInt32(string versionStr)
@@ -42,12 +42,12 @@ namespace Utility
             {
                 return "0.0.0";
             }
-            int id = ver / 1000000;
-            ver -= id * 1000000;
-            int d = ver / 1000;
-            ver -= d * 1000;
-            int s = ver;
-            return id.ToString() + "." + d.ToString() + "." + s.ToString();
+            int major = ver / 1000000;
+            ver -= major * 1000000;
+            int minor = ver / 1000;
+            ver -= minor * 1000;
+            int patch = ver;
+            return major.ToString() + "." + minor.ToString() + "." + patch.ToString();
         }
 
     }
