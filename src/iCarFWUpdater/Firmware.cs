@@ -132,8 +132,7 @@ namespace iCarFWUpdater
         public string ReadVersion(FirmwareWriterParam param)
         {
             FirmwareWriter writer = GetFirmwareWriter(param);
-            string ver;
-            ver = "Unknown";
+            string ver = "Unknown";
             string checksum = writer.ReadVersion();
 
             foreach (Firmware firm in Firmwares)

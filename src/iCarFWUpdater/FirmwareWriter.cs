@@ -75,7 +75,6 @@ namespace iCarFWUpdater
             // Numeric constants are appended in decimal, so the address is passed as 65712 and the
             // size as 32.
             string arg = " --port \"" + _param.PortName + "\" --chip esp32 --baud 115200 --before default_reset --after hard_reset read_flash " + ChecksumAddress + " " + ChecksumSize + " \"" + GetCheckSumFilePath() + "\"";
-            Process p;
             ProcessStartInfo psInfo = new ProcessStartInfo();
             psInfo.FileName = GetEspToolPath();
             psInfo.Arguments = arg;
@@ -91,7 +90,7 @@ namespace iCarFWUpdater
                 psInfo.UseShellExecute = false;
             }
             // Blocks until the tool exits; a nonzero exit code is the only failure signal checked.
-            using (p = Process.Start(psInfo))
+            using (Process p = Process.Start(psInfo))
             {
                 p.WaitForExit();
                 if (p.ExitCode != 0)
@@ -146,7 +145,6 @@ namespace iCarFWUpdater
             // The package's Command supplies the flash addresses and image files; they resolve
             // relative to the package folder set as working directory below.
             string arg = " --port \"" + _param.PortName + "\" --chip esp32 --baud 115200 --before default_reset --after hard_reset " + _firmware.Command;
-            Process p;
             ProcessStartInfo psInfo = new ProcessStartInfo();
             psInfo.FileName = GetEspToolPath();
             psInfo.WorkingDirectory = _firmware.Path;
@@ -162,7 +160,7 @@ namespace iCarFWUpdater
                 psInfo.CreateNoWindow = true;
                 psInfo.UseShellExecute = false;
             }
-            using (p = Process.Start(psInfo))
+            using (Process p = Process.Start(psInfo))
             {
                 p.WaitForExit();
                 if (p.ExitCode != 0)
