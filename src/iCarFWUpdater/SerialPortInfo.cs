@@ -31,14 +31,14 @@ namespace iCarFWUpdater
                 foreach (string busKey in regKeys.GetSubKeyNames())
                 {
                     using RegistryKey regKey2 = regKeys.OpenSubKey(busKey);
-                    foreach (string busKey2 in regKey2.GetSubKeyNames())
+                    foreach (string deviceKey in regKey2.GetSubKeyNames())
                     {
-                        using RegistryKey regKey3 = regKey2.OpenSubKey(busKey2);
+                        using RegistryKey regKey3 = regKey2.OpenSubKey(deviceKey);
                         if (regKey3 != null)
                         {
-                            foreach (string busKey3 in regKey3.GetSubKeyNames())
+                            foreach (string instanceKey in regKey3.GetSubKeyNames())
                             {
-                                using RegistryKey regKey4 = regKey3.OpenSubKey(busKey3);
+                                using RegistryKey regKey4 = regKey3.OpenSubKey(instanceKey);
                                 if (regKey4 != null)
                                 {
                                     using RegistryKey regKey5 = regKey4.OpenSubKey("Device Parameters");
@@ -57,7 +57,7 @@ namespace iCarFWUpdater
                                                 // ports on other buses keep Vid and Pid at 0.
                                                 if (busKey == "USB")
                                                 {
-                                                    Match m2 = reg2.Match(busKey2);
+                                                    Match m2 = reg2.Match(deviceKey);
                                                     if (m2.Success)
                                                     {
                                                         // The IDs are hexadecimal, so "VID_10C4" gives Vid
